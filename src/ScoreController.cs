@@ -97,6 +97,7 @@ public class ScoreController : MonoBehaviour
             if (scoreCount > bestScoreCount)
             {
                 PlayerPrefs.SetInt("bestScore", scoreCount);
+                bestScoreCount = scoreCount;
                 bestScore.text = "Best Score: " + scoreCount.ToString();
             }
             else
