@@ -44,7 +44,7 @@ namespace UnityEngine
             {
                 Repoint(component, map);
             }
-            foreach (var script in copy.Tree().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var script in copy.Scripts())
             {
                 if (script.gameObject.activeInHierarchy)
                 {
@@ -136,13 +136,16 @@ namespace UnityEngine
 
         internal IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
 
+        /// <summary>The scripts on this object and its children.</summary>
+        internal List<MonoBehaviour> Scripts() => Tree().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+
         public void SetActive(bool value)
         {
             if (self == value)
             {
                 return;
             }
-            var scripts = Tree().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            var scripts = Scripts();
             var wasActive = scripts.Where(s => s.gameObject.activeInHierarchy).ToList();
             self = value;
             foreach (var script in scripts)

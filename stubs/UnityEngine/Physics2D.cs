@@ -206,7 +206,7 @@ namespace UnityEngine
             var targets = new[] { collider.gameObject, Owner(collider) }.Distinct();
             foreach (var script in targets.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList())
             {
-                if (script && script.enabled && script.gameObject.activeInHierarchy)
+                if (Engine.Runs(script))
                 {
                     Engine.Message(script, message, other);
                 }
