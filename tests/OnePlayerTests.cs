@@ -93,6 +93,27 @@ public class OnePlayerTests
     }
 
     [Fact]
+    public void FruitIsCutOnEachExitWithoutCuttingTheNewPiecesOverAndOver()
+    {
+        Play.Start("OnePlayer");
+        Play.Quiet();
+        Play.Draw(-216);
+        foreach (var x in new[] { "-4", "-3.4", "-2.8", "-2.2", "-1.6", "-1" })
+        {
+            Play.Run($"place Apple {x} -0.5");
+        }
+        Play.Run("frames 60");
+        Assert.InRange(int.Parse(Play.Text("Score")), 6, 18);
+
+        // The arrow's tip enters the orange in the step that its tail leaves the apple.
+        Play.Start("OnePlayer");
+        Play.Quiet();
+        Play.Shoot(("Apple", -4));
+        Play.Run("place Orange -1.56 -0.5", "frames 40");
+        Assert.Equal(2, Play.Named("Apple piece").Length);
+    }
+
+    [Fact]
     public void BombShakesTheCameraThenShowsScoreAndKeepsOnlyAHigherBest()
     {
         string folder = Play.Start("OnePlayer");
@@ -145,10 +166,9 @@ public class OnePlayerTests
         Assert.All(fruit.Zip(fruit.Skip(1)), p => Assert.InRange(p.Second.frame - p.First.frame, 25, 100));
 
         GlobalVariables.Instance.SetGameOver(true);
+        seen.UnionWith(Object.FindObjectsOfType<DetectObject>().Select(d => d.gameObject));
         Play.Run("frames 110");
-        int count = Object.FindObjectsOfType<DetectObject>().Length;
-        Play.Run("frames 110");
-        Assert.True(Object.FindObjectsOfType<DetectObject>().Length <= count);
+        Assert.All(Object.FindObjectsOfType<DetectObject>(), d => Assert.Contains(d.gameObject, seen));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the sprite-slicing plugin: it cuts a sprite into plain pieces, one each side of a
-// line or spread around it, and hands each piece to SupportableSlicer, which scores the cut.
+// line or spread around it, and hands each piece to SupportableSlicer, which scores the cut. The cut
+// sprite is hidden at once, so that no later cut in the same frame reaches it.
 using System.Linq;
 using UnityEngine;
 
@@ -14,7 +15,7 @@ public static class SpriteSlicer2D
         {
             if (!hit.collider.isTrigger && hit.collider.GetComponent<SpriteRenderer>())
             {
-                Cut(hit.collider.gameObject, sides, 0);
+                Cut(hit.collider.gameObject, sides, 0, (Vector2)start - along * 100, (Vector2)end + along * 100);
             }
         }
     }
@@ -25,7 +26,8 @@ public static class SpriteSlicer2D
         Cut(go, Enumerable.Range(0, parts).Select(i => 2 * Mathf.PI * i / parts).Select(a => new Vector2(Mathf.Cos(a), Mathf.Sin(a))).ToArray(), force);
     }
 
-    static void Cut(GameObject parent, Vector2[] directions, float force)
+    /// <summary>Where a line made the cut, each piece is moved out on its own side until the line misses it.</summary>
+    static void Cut(GameObject parent, Vector2[] directions, float force, Vector2? lineStart = null, Vector2? lineEnd = null)
     {
         var collider = parent.GetComponent<Collider2D>();
         var body = collider.attachedRigidbody;
@@ -47,6 +49,11 @@ public static class SpriteSlicer2D
             }
             piece.transform.position = parent.transform.position + (Vector3)(direction * reach);
             piece.transform.rotation = parent.transform.rotation;
+            var pieceCollider = piece.GetComponent<Collider2D>();
+            while (lineStart.HasValue && Physics2D.LinecastAll(lineStart.Value, lineEnd.Value).Any(h => h.collider == pieceCollider))
+            {
+                piece.transform.position += (Vector3)(direction * reach / 4);
+            }
             var pieceBody = piece.AddComponent<Rigidbody2D>();
             if (body)
             {
@@ -55,6 +62,7 @@ public static class SpriteSlicer2D
             pieceBody.AddForce(direction * force);
             SupportableSlicer.Instance.Slice(parent, piece);
         }
+        parent.SetActive(false);
         Object.Destroy(parent);
     }
 }

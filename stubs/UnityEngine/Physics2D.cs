@@ -141,7 +141,7 @@ namespace UnityEngine
 
         static bool Moving(Collider2D c) => c.attachedRigidbody is Rigidbody2D body && !body.isKinematic;
 
-        /// <summary>Moves the bodies, then sends the messages of the colliders whose bounds start or stop to overlap.</summary>
+        /// <summary>Moves the bodies, then sends the messages of the colliders whose bounds stop, then of those that start, to overlap.</summary>
         internal static void Step(float dt)
         {
             foreach (var body in Engine.Live<Rigidbody2D>().ToList())
@@ -170,6 +170,14 @@ namespace UnityEngine
                     }
                 }
             }
+            foreach (var (a, b) in touching.Where(pair => !now.Contains(pair)).ToList())
+            {
+                if (a && b && (a.isTrigger || b.isTrigger))
+                {
+                    Send(a, "OnTriggerExit2D", b);
+                    Send(b, "OnTriggerExit2D", a);
+                }
+            }
             foreach (var (a, b) in now.Where(pair => !touching.Contains(pair)).ToList())
             {
                 if (a.isTrigger || b.isTrigger)
@@ -181,14 +189,6 @@ namespace UnityEngine
                 {
                     Send(a, "OnCollisionEnter2D", new Collision2D(Owner(b)));
                     Send(b, "OnCollisionEnter2D", new Collision2D(Owner(a)));
-                }
-            }
-            foreach (var (a, b) in touching.Where(pair => !now.Contains(pair)).ToList())
-            {
-                if (a && b && (a.isTrigger || b.isTrigger))
-                {
-                    Send(a, "OnTriggerExit2D", b);
-                    Send(b, "OnTriggerExit2D", a);
                 }
             }
             touching = now;
