@@ -54,7 +54,8 @@ public class Multi_Touch_System_K : MonoBehaviour
         }
 
         // Any touch that begins this frame reopens both slots, so fid1 and fid2 are re-read from
-        // whichever fingers now sit at indices 0 and 1.
+        // whichever fingers now sit at indices 0 and 1, but a finger that holds one slot is never
+        // taken for the other.
         for(int i = 0; i < Input.touchCount; i++)
         {
             if(Input.GetTouch(i).phase == TouchPhase.Began)
@@ -64,13 +65,13 @@ public class Multi_Touch_System_K : MonoBehaviour
             }
 
             Touch touch = Input.GetTouch(i);
-            if(i == 0 && firsttap)
+            if(i == 0 && firsttap && touch.fingerId != fid2)
             {
                 firsttap = false;
                 fid1 = touch.fingerId;
             }
 
-            if(i == 1 && secondtap)
+            if(i == 1 && secondtap && touch.fingerId != fid1)
             {
                 secondtap = false;
                 fid2 = touch.fingerId;
@@ -80,13 +81,13 @@ public class Multi_Touch_System_K : MonoBehaviour
             {
                 if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
-                    // Zeroing pos2.x keeps the end point of an earlier drag from being reused if
-                    // this finger lifts without moving.
                     pos1.x = 0;
-                    pos2.x = 0;
 
                     Vector3 wp = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
                     pos1 = new Vector2(wp.x, wp.y);
+                    // pos2 starts at the press point, so the end point of an earlier drag is not
+                    // reused, and a finger that lifts without moving drives neither player.
+                    pos2 = pos1;
 
                     // A press picks the player by world position. Left of x = 0 arms player 1,
                     // right of it arms player 2, and exactly 0 arms neither.
@@ -213,10 +214,10 @@ public class Multi_Touch_System_K : MonoBehaviour
                 if (Input.GetTouch(i).phase == TouchPhase.Began)
                 {
                     pos3.x = 0;
-                    pos4.x = 0;
 
                     Vector3 wp = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
                     pos3 = new Vector2(wp.x, wp.y);
+                    pos4 = pos3;
 
                     if (pos3.x < 0) // Player 1
                     {

@@ -61,7 +61,7 @@ public class PlayerAimingD : MonoBehaviour
         bowstring.SetPosition(2, new Vector3(-0.4f, -3.07f, 0));
 
         float X1 = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float X2 = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float X2 = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         // k scales the sine step in Rotating. With X1 = 1 and X2 = 2, k = 0.5. If X2 is 0, k is
         // infinite.
         k = X1 / X2;
@@ -147,7 +147,7 @@ public class PlayerAimingD : MonoBehaviour
         // Force grows with the square of the draw. At the 6-unit cap, power is 1800 and the force
         // magnitude is 6 × 1800 = 10800.
         force = directionVector * vDistance.magnitude * power;
-        bulletInstance.transform.Rotate(0, 0, bulletInstance.transform.rotation.z - 90);
+        bulletInstance.transform.Rotate(0, 0, -90);
         bulletInstance.GetComponent<Rigidbody2D>().AddForce(force);
     }
 
@@ -255,7 +255,7 @@ public class PlayerAimingD : MonoBehaviour
     private void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 3.07f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -3.07f, 0));
     }
 

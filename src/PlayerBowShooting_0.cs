@@ -40,7 +40,7 @@ public class PlayerBowShooting_0 : MonoBehaviour
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
 
         float X1 = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
-        float X2 = Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x - transform.TransformPoint(bow_point.transform.position).x);
+        float X2 = Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
         k = X1 / X2;
     }
 
@@ -189,7 +189,7 @@ public class PlayerBowShooting_0 : MonoBehaviour
     private void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, 1.38f, 0));
-        bowstring.SetPosition(1, new Vector3(-0.4f, 0.1f, 0));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0));
         bowstring.SetPosition(2, new Vector3(-0.4f, -1.38f, 0));
     }
 

@@ -47,8 +47,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
         float R_L_arm_distance = Mathf.Abs(R_arm.transform.position.x - L_arm.transform.position.x);
 
         float l_arm_point_distance =
-            Mathf.Abs(transform.TransformPoint(L_arm.transform.position).x -
-                      transform.TransformPoint(bow_point.transform.position).x);
+            Mathf.Abs(L_arm.transform.position.x - bow_point.transform.position.x);
 
         // This is the ratio of arm spacing to left-arm reach, computed once here. Rotating uses it
         // in a sine-law step, so it no longer matches if the rig is rescaled later.
@@ -179,7 +178,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
         arrow_is_active = false;
         GameObject tm_bullet = Instantiate(bullets[0], arrow.transform.position, arrow.transform.rotation);
 
-        tm_bullet.transform.Rotate(0, 0, tm_bullet.transform.rotation.z - 90);
+        tm_bullet.transform.Rotate(0, 0, -90);
 
         // The force is negated to match the mirrored drag. A full draw still gives a magnitude of
         // 10800.
@@ -198,7 +197,7 @@ public class Player_Two_Aiming_K : MonoBehaviour
     void ResetBowString()
     {
         bowstring.SetPosition(0, new Vector3(-0.4f, +3.07f, 0f));
-        bowstring.SetPosition(1, new Vector3(-0.4f, +0.1f, 0f));
+        bowstring.SetPosition(1, new Vector3(-0.4f, -0.1f, 0f));
         bowstring.SetPosition(2, new Vector3(-0.4f, -3.07f, 0f));
     }
 

@@ -45,6 +45,7 @@ public class Shara : MonoBehaviour
                 Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // The file name is the same every time, so each share overwrites the previous image.
         string path = Application.persistentDataPath + "/Screenshot.png";
         File.WriteAllBytes(path, bytes);

@@ -216,7 +216,7 @@ public class OnePlayerTests
         Assert.False(player.R_arm_part.GetComponent<Rigidbody2D>().isKinematic);
         Assert.True(player.R_arm_part.GetComponent<HingeJoint2D>().enabled);
         Assert.Equal(-0.76f, player.R_arm_part.localPosition.y);
-        Assert.Equal(0.1f, player.bowstring.GetPosition(1).y);
+        Assert.Equal(-0.1f, player.bowstring.GetPosition(1).y);
         Play.Run("frames 4");
         Assert.NotNull(player.bow.parent);
         Play.Run("frames 12");

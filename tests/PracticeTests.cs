@@ -46,7 +46,7 @@ public class PracticeTests
         Assert.True(player.is_Dead);
         Assert.False(player.R_arm_part.GetComponent<Rigidbody2D>().isKinematic);
         Assert.True(player.R_arm_part.GetComponent<HingeJoint2D>().enabled);
-        Assert.Equal(0.1f, player.bowstring.GetPosition(1).y);
+        Assert.Equal(-0.1f, player.bowstring.GetPosition(1).y);
         Play.Draw(-288);
         Assert.Empty(Arrows);
         Play.Run("frames 10");

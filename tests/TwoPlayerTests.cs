@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -117,5 +118,49 @@ public class TwoPlayerTests
         Assert.True(Player_Aiming_K.Instance.isAiming);
         Assert.Empty(Arrows);
         Assert.Equal("", Play.Output);
+    }
+    [Fact]
+    public void EachFingerDrivesFromItsOwnPressAndALiftWithoutADragFiresNothing()
+    {
+        // A tap on player one's side while player two is drawn.
+        Play.Start("TwoPlayer");
+        Play.Quiet();
+        Play.Run("touch 1 began 980 290", "frames 1", "touch 1 moved 1196 290", "frames 2", "touch 0 began 300 290", "frames 1", "touch 0 ended 300 290", "frames 2");
+        Assert.Empty(Arrows);
+        Play.Run("touch 1 ended 1196 290", "frames 1");
+        Assert.Equal("Two", Assert.Single(Arrows).GetParent());
+
+        // The first finger lifts; the second, pulled back past its own press, drives player one, who is not armed.
+        Play.Start("TwoPlayer");
+        Play.Quiet();
+        Play.Run("touch 0 began 300 290", "touch 1 began 980 290", "frames 1", "touch 0 moved 84 290", "touch 1 moved 1196 290", "frames 2");
+        Play.Run("touch 0 ended 84 290", "frames 1", "touch 1 moved 900 290", "frames 2", "touch 1 ended 900 290", "frames 2");
+        Assert.Equal("sound: bow_shot_one\n", Play.Output);
+        Assert.Equal("One", Assert.Single(Arrows).GetParent());
+    }
+
+    /// <summary>The same drag, 3 units out and 1 up, poses a rig's bow alike whether the rig stands upright or turned 30° about z.</summary>
+    [Theory]
+    [InlineData("TwoPlayer", "PlayerTwo", "touch 0 began 980 290", "touch 0 moved 1196 362", "touch 0 ended 1196 362")]
+    [InlineData("TwoPlayer", "PlayerOne", "touch 0 began 300 290", "touch 0 moved 84 218", "touch 0 ended 84 218")]
+    [InlineData("OnePlayer", "Player", "press 640 290", "drag 424 218", "release")]
+    [InlineData("Practice", "Player", "press 640 290", "drag 424 218", "release")]
+    public void ATurnedRigPosesItsBowAsAnUprightOne(string scene, string name, string press, string drag, string release)
+    {
+        Play.Start(scene);
+        Play.Quiet();
+        var upright = Play.Named(name).Single();
+        var turned = Object.Instantiate(upright, upright.transform.position, Quaternion.Euler(0, 0, 30));
+        turned.SetActive(false);
+        double BowAngle(GameObject rig)
+        {
+            Play.Run(press, "frames 1", drag, "frames 2", release, "frames 1");
+            return Play.Angle(((Transform)((dynamic)rig.GetComponent<MonoBehaviour>()).bow).localRotation);
+        }
+        double expected = BowAngle(upright);
+        Object.Destroy(upright);
+        turned.SetActive(true);
+        Play.Run("frames 1");
+        Assert.Equal(expected, BowAngle(turned), 3);
     }
 }
