@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -139,7 +138,7 @@ public class TwoPlayerTests
         Assert.Equal("One", Assert.Single(Arrows).GetParent());
     }
 
-    /// <summary>The same drag, 3 units out and 1 up, poses a rig's bow alike whether the rig stands upright or turned 30° about z.</summary>
+    /// <summary>The same drag, 3 units back and 1 across, poses a rig's bow alike whether the rig stands upright or turned 30° about z.</summary>
     [Theory]
     [InlineData("TwoPlayer", "PlayerTwo", "touch 0 began 980 290", "touch 0 moved 1196 362", "touch 0 ended 1196 362")]
     [InlineData("TwoPlayer", "PlayerOne", "touch 0 began 300 290", "touch 0 moved 84 218", "touch 0 ended 84 218")]
@@ -149,7 +148,7 @@ public class TwoPlayerTests
     {
         Play.Start(scene);
         Play.Quiet();
-        var upright = Play.Named(name).Single();
+        var upright = Assert.Single(Play.Named(name));
         var turned = Object.Instantiate(upright, upright.transform.position, Quaternion.Euler(0, 0, 30));
         turned.SetActive(false);
         double BowAngle(GameObject rig)
